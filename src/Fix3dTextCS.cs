@@ -1,0 +1,18 @@
+using UnityEngine;
+
+using ArabicSupport;
+
+/// <summary>
+/// Reshapes the Arabic text once in Start, so later edits to text are not shown.
+/// </summary>
+public class Fix3dTextCS: MonoBehaviour {
+	public string text;
+	public bool tashkeel = true;
+	public bool hinduNumbers = true;
+	
+	void Start () {	
+		gameObject.GetComponent<TextMesh> ().text = ArabicFixer.Fix(text, tashkeel, hinduNumbers);
+	}
+	void Update () {	
+	}
+}
