@@ -6,8 +6,12 @@ public class FontManager : MonoBehaviour {
 
     public Font currentFont;
 
-	void Start () {
-	
+	void Awake () {
+		SwitchCurrentFont ();
+	}
+
+	void ChangedLanguage (LanguageCode code) {
+		SwitchCurrentFont ();
 	}
 
     /// <summary>
