@@ -133,12 +133,14 @@ public static class Host
 					}
 				}
 				if (alpha <= 0.001f) shows.Clear ();
+				ParticleSystem particles = go.GetComponent<ParticleSystem> ();
+				if (particles != null && particles.isPlaying) shows.Add ("particles");
 				Collider collider = go.GetComponent<Collider> ();
 				if (collider != null && collider.enabled) shows.Add ("collider");
 				if (shows.Count == 0) continue;
 				Camera cam = CameraOf (go.transform);
 				if (cam == null) continue;
-				Vector3 p = cam.WorldToScreenPoint (go.transform.position);
+				Vector3 p = cam.WorldToScreenPoint (go.transform.TransformPoint (CentreOf (collider, filter, text != null)));
 				Vector2 size = SizeOf (go, collider, filter, text != null);
 				float pixels = Screen.height * cam.rect.height / (2f * cam.orthographicSize);
 				float w = size.x * pixels, h = size.y * pixels;
@@ -152,6 +154,14 @@ public static class Host
 		foreach (string r in Engine.reports) sb.Append (r).Append ('\n');
 		Engine.reports.Clear ();
 		return sb.ToString ();
+	}
+
+	static Vector3 CentreOf (Collider collider, MeshFilter filter, bool isText)
+	{
+		if (collider is BoxCollider) return ((BoxCollider)collider).center;
+		if (filter == null || isText || filter.sharedMesh == null || filter.sharedMesh.vertices.Length == 0) return Vector3.zero;
+		Vector3[] v = filter.sharedMesh.vertices;
+		return (v.Aggregate (Vector3.Min) + v.Aggregate (Vector3.Max)) / 2;
 	}
 
 	static Vector2 SizeOf (GameObject go, Collider collider, MeshFilter filter, bool isText)

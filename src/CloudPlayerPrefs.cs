@@ -39,7 +39,7 @@ public class CloudPlayerPrefs : MonoBehaviour
 	/// </summary>
 	void KeyValueStoreDidChangeCallback (string message)
 	{
-		saveDataScript.MergeCloud ();
+		GameObject.Find ("GroupGlobal").GetComponent<SaveDataScript> ().MergeCloud ();
 	}
 	
 	

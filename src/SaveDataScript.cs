@@ -498,6 +498,7 @@ public class SaveDataScript : MonoBehaviour {
 		if (cloudGamedata.totalTimePlayed > gameData.totalTimePlayed) {
 			Debug.Log("MergeCloud::CLOUD data has been played for longer - taking from cloud");
 			gameData = cloudGamedata;
+			UpdateNextPuzzleInfo();
 			SaveGameData();
 		}else {
 			Debug.Log("MergeCloud::local data has been played for longer - keeping local");
