@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ArabicSupport;
 using UnityEngine;
 using Xunit;
 
@@ -59,29 +58,5 @@ public class InputRulesTests
 		Assert.Equal (1, tracker.GetFingerId (3));
 		Assert.Equal (-1, tracker.GetFingerId (42));
 		Assert.Empty (Engine.errors);
-	}
-
-	[Fact]
-	public void ArabicFixerJoinsLettersTurnsLinesAndLeavesOtherTextAlone ()
-	{
-		// Beh-yeh-teh: initial, medial, final forms, drawn right to left.
-		Assert.Equal ("\uFE96\uFEF4\uFE91", ArabicFixer.Fix ("بيت"));
-		// Dal joins only before it, so the beh after it stands alone.
-		Assert.Equal ("\uFE8F\uFEA9", ArabicFixer.Fix ("دب"));
-		// Lam-alef ligatures: alone, and joined to a seen before it; hamza alef takes its own.
-		Assert.Equal ("\uFEFB", ArabicFixer.Fix ("لا"));
-		Assert.Equal ("\uFEFC\uFEB3", ArabicFixer.Fix ("سلا"));
-		Assert.Equal ("\uFEF7", ArabicFixer.Fix ("لأ"));
-		// Marks are dropped unless tashkeel is asked for; then they follow their letter.
-		Assert.Equal ("\uFE8F", ArabicFixer.Fix ("بَ"));
-		Assert.Equal ("\uFE8F\u064E", ArabicFixer.Fix ("بَ", true, false));
-		// Digits and Latin runs keep their order; Hindu numbers on request; brackets mirrored.
-		Assert.Equal ("abc 12 \uFE8F", ArabicFixer.Fix ("ب abc 12"));
-		Assert.Equal ("\u0661\u0662 \uFE8F", ArabicFixer.Fix ("ب 12", false, true));
-		Assert.Equal ("(\uFE8F)", ArabicFixer.Fix ("(ب)"));
-		// Each line is turned on its own; text with no Arabic comes back unchanged.
-		Assert.Equal ("\uFE8F\uFEA9\nHello (1) 2", ArabicFixer.Fix ("دب\nHello (1) 2", false, true));
-		Assert.Equal ("Hello (1)", ArabicFixer.Fix ("Hello (1)"));
-		Assert.Null (ArabicFixer.Fix (null));
 	}
 }

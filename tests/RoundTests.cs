@@ -5,7 +5,7 @@ using Xunit;
 public class RoundTests
 {
 	// Play pressed and the round is running: tiles shown, the list filled, the buttons up.
-	public static void StartRound ()
+	internal static void StartRound ()
 	{
 		Play.ToTitle ();
 		Play.Click ("ButtonPlay", 8);
@@ -16,7 +16,7 @@ public class RoundTests
 		return Enumerable.Range (0, 4).Select (i => Play.Find ("ObjectListText" + i).GetComponent<TextMesh> ().text).ToArray ();
 	}
 
-	public static void FindAll ()
+	internal static void FindAll ()
 	{
 		foreach (string name in ObjectList ())
 			Play.Click (name, 0.5f);

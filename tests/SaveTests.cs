@@ -164,6 +164,11 @@ public class SaveTests
 		Play.Run ("cloudchanged");
 		Assert.Equal (2, Play.Save.gameData.puzzlePieces);
 		Assert.False (Play.Save.globalData.music);
+		// After the expansion switch reloads the scene, a change still reaches the live game.
+		Play.Click ("ButtonExpansion", 3);
+		Write (Play.cloud, "global", "{\"dataVersion\":\"2.0\",\"currentExpansion\":1}", "game01", "{\"puzzlePieces\":3,\"totalTimePlayed\":9000}");
+		Play.Run ("cloudchanged");
+		Assert.Equal (3, Play.Save.gameData.puzzlePieces);
 		Assert.Empty (Engine.errors);
 	}
 }
