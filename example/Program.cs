@@ -12,7 +12,7 @@ public static class Host
 	public static void Start (string[] args)
 	{
 		string scene = "Loading";
-		int seed = 1;
+		int seed = 1, width = 1024, height = 768;
 		Engine.prefsFile = null;
 		iOSBridge.cloudFile = null;
 		for (int i = 0; i < args.Length; i++) {
@@ -22,15 +22,14 @@ public static class Host
 			case "--seed": seed = int.Parse (args[++i]); break;
 			case "--size":
 				string[] wh = args[++i].Split ('x');
-				Engine.Reset ();
-				Engine.SetScreen (int.Parse (wh[0]), int.Parse (wh[1]));
+				width = int.Parse (wh[0]);
+				height = int.Parse (wh[1]);
 				break;
 			default: scene = args[i]; break;
 			}
 		}
-		int width = Screen.width, height = Screen.height;
 		Engine.Reset ();
-		if (args.Contains ("--size")) Engine.SetScreen (width, height);
+		Engine.SetScreen (width, height);
 		Engine.Seed (seed);
 		Engine.RegisterScene ("Loading", Loading.Build);
 		Engine.RegisterScene ("GameScene", GameScene.Build);
