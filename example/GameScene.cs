@@ -1,5 +1,5 @@
-// Builds GameScene in code as Unity would load it: every object the scripts name, wired, activated in the order
-// that their Awake and Start need (components run in the order they were added).
+// Builds GameScene in code as Unity would load it: every object the scripts name, wired; the engine then wakes
+// them in the order they were created, so what another's Awake or Start needs is created first.
 using System.Linq;
 using UnityEngine;
 
@@ -326,13 +326,7 @@ static class GameScene
 		pp.buttonOK = Button ("ButtonOK", popup.transform, 0, -0.18f, W, H, "button-ok", popup, "PressedOK", "OK");
 		pp.buttonOK.GetComponent<ButtonScript> ().priority = 1;
 
-		// Activation: CloudPlayerPrefs' Awake finds the active GroupGlobal before GroupGlobal's own Awake runs
-		main.SetActive (true);
-		global.transform.SetParent (cloud.transform, false);
-		global.SetActive (true);
-		cloud.SetActive (true);
-		global.transform.SetParent (null, false);
-		foreach (GameObject go in new[] { music, oneShotObject, purchase, flash, guiObject, game, slide0.gameObject, slide1.gameObject })
+		foreach (GameObject go in new[] { main, cloud, global, music, oneShotObject, purchase, flash, guiObject, game, slide0.gameObject, slide1.gameObject })
 			go.SetActive (true);
 	}
 

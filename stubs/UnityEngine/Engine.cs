@@ -25,6 +25,7 @@ namespace UnityEngine
 		static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>> ();
 		static readonly Dictionary<string, MethodInfo[]> methodCache = new Dictionary<string, MethodInfo[]> ();
 		static string pendingScene;
+		static bool loading;
 		static float fixedTime;
 		internal static int frame;
 		internal static List<AsyncOperation> sceneOperations = new List<AsyncOperation> ();
@@ -68,7 +69,16 @@ namespace UnityEngine
 			foreach (Object o in Object.live.Where (o => !(o is GameObject) && !(o is Component)).ToList ())
 				DestroyNow (o);
 			currentScene = name;
-			scenes[name] ();
+			// As when the engine loads a scene: the whole scene is built first, then each active
+			// behaviour wakes in the order it was created.
+			loading = true;
+			try {
+				scenes[name] ();
+			} finally {
+				loading = false;
+			}
+			foreach (MonoBehaviour mb in Object.live.OfType<MonoBehaviour> ().ToList ())
+				if (!mb.destroyed && !mb.awoken && mb.gameObject.activeInHierarchy) Activate (mb);
 		}
 
 		internal static void RequestScene (string name) { pendingScene = name; }
@@ -151,7 +161,7 @@ namespace UnityEngine
 		internal static void ComponentAdded (Component c)
 		{
 			MonoBehaviour mb = c as MonoBehaviour;
-			if (mb != null && c.gameObject.activeInHierarchy) Activate (mb);
+			if (mb != null && !loading && c.gameObject.activeInHierarchy) Activate (mb);
 		}
 
 		static void Activate (MonoBehaviour mb)
@@ -166,7 +176,7 @@ namespace UnityEngine
 		internal static void ActivationChanged (GameObject root, bool wasActive)
 		{
 			bool now = root.activeInHierarchy;
-			if (now != wasActive) Visit (root, root, now);
+			if (now != wasActive && !loading) Visit (root, root, now);
 		}
 
 		static void Visit (GameObject go, GameObject root, bool now)
