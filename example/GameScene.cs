@@ -145,6 +145,7 @@ static class GameScene
 		gc.mistakeObject.AddComponent<AudioSource> ().clip = Clip ("mistake");
 		gc.mistakeObject.AddComponent<MistakeScript> ().groupGlobal = g;
 		gc.foundObjectParticle = Particles ("FoundObjectParticle", game.transform, 0, 0);
+		gc.foundObjectParticle.GetComponent<ParticleSystem> ().loop = false;
 		GameObject speech = Obj ("Speech", game.transform);
 		speech.AddComponent<AudioSource> ();
 		pi.speechScript = speech.AddComponent<SpeechScript> ();
@@ -174,7 +175,7 @@ static class GameScene
 		string[] successKeys = { "WELL DONE", "", "", "", "", "", "PUZZLE PIECE WON" };
 		float[] successX = { 0, -0.4f, 0.4f, -0.4f, 0.4f, 0, 0 }, successY = { 0.7f, 0.45f, 0.45f, 0.25f, 0.25f, 0, -0.3f };
 		sc.successTextItem = Enumerable.Range (0, 7).Select (i => Slide (Text ("SuccessTextItem" + i, sc.successText.transform, successX[i], successY[i], successKeys[i], false))).ToArray ();
-		sc.puzzleCompletionParticle = Particles ("PuzzleCompletionParticle", success.transform, 0, 0);
+		sc.puzzleCompletionParticle = Particles ("PuzzleCompletionParticle", success.transform, 0, 0, false);
 		sc.buttonOK = Button ("ButtonOK", success.transform, 0, -0.8f, W, H, "button-ok", success, "PressedOK", "OK");
 		sc.awardColor = new[] { new Color (1, 0.84f, 0), new Color (0.75f, 0.75f, 0.8f), new Color (0.8f, 0.5f, 0.2f) };
 
@@ -223,7 +224,7 @@ static class GameScene
 		cc.creditsBackground = Mesh ("CreditsBackground", credits.transform, 0, 0, new Color (0, 0, 0, 0.8f), false, 0.1f);
 		cc.creditsBackground.AddComponent<SuccessMeshScript> ().width = 1.4f;
 		cc.creditsTextItem = Enumerable.Range (0, 5).Select (i => Slide (Text ("CreditsTextItem" + i, cc.creditsBackground.transform, 0, 0.6f - 0.3f * i, "CREDITS" + (i + 1), false))).ToArray ();
-		cc.puzzleCompletionParticle = Particles ("PuzzleCompletionParticle", credits.transform, 0, 0);
+		cc.puzzleCompletionParticle = Particles ("PuzzleCompletionParticle", credits.transform, 0, 0, false);
 		cc.buttonOK = Button ("ButtonOK", credits.transform, 0, -0.85f, W, H, "button-ok", credits, "PressedOK", "OK", false, true);
 
 		// Achievements
@@ -248,7 +249,7 @@ static class GameScene
 		GroupAchievementPopControllerScript apc = pop.AddComponent<GroupAchievementPopControllerScript> ();
 		apc.groupGlobal = g;
 		apc.achievementSprite = Sprite (Obj ("AchievementSprite", pop.transform, 0, 0.7f, false), string.Join (",", save.achievements.Select (a => a.spriteName)));
-		apc.achievementParticle = Particles ("AchievementParticle", apc.achievementSprite.transform, 0, 0).GetComponent<ParticleSystem> ();
+		apc.achievementParticle = Particles ("AchievementParticle", apc.achievementSprite.transform, 0, 0, false).GetComponent<ParticleSystem> ();
 
 		// Jigsaw
 		GroupPuzzleGameControllerScript pg = puzzle.AddComponent<GroupPuzzleGameControllerScript> ();
@@ -261,7 +262,7 @@ static class GameScene
 		pg.fireworksParticleObject = fireworks;
 		pg.jigsawMaterial = new Material (Shader.Find ("Unlit/Texture"));
 		pg.groupPuzzlePieces = Obj ("GroupPuzzlePieces", puzzle.transform).transform;
-		pg.jigsawFinalObject = Mesh ("JigsawFinalObject", puzzle.transform, 0, 0, Color.clear, false, -0.2f);
+		pg.jigsawFinalObject = Mesh ("JigsawFinalObject", pg.groupPuzzlePieces, 0, 0, Color.clear, false, -0.2f);
 		pg.jigsawFinalObject.AddComponent<CreateQuadMesh> ().size = pg.screenSize;
 		pg.jigsawFinalObject.AddComponent<TitleObjectScript> ();
 		pg.highlightPiece = Mesh ("HighlightPiece", puzzle.transform, 0, 0, new Color (1, 1, 0.5f, 0.5f), false);
@@ -369,10 +370,11 @@ static class GameScene
 		return go;
 	}
 
-	static GameObject Particles (string name, Transform parent, float x, float y)
+	// Particles that the code starts with its own Play () don't play on awake.
+	static GameObject Particles (string name, Transform parent, float x, float y, bool playOnAwake = true)
 	{
 		GameObject go = Obj (name, parent, x, y, false);
-		go.AddComponent<ParticleSystem> ();
+		go.AddComponent<ParticleSystem> ().playOnAwake = playOnAwake;
 		return go;
 	}
 

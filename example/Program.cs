@@ -121,6 +121,7 @@ public static class Host
 				if (guiText != null && guiText.text != "") shows.Add ("text \"" + guiText.text.Replace ("\n", "\\n") + "\"");
 				if (uiText != null && uiText.text != "") shows.Add ("text \"" + uiText.text + "\"");
 				MeshFilter filter = go.GetComponent<MeshFilter> ();
+				Mesh mesh = null;
 				if (renderer != null) {
 					if (!renderer.enabled) shows.Clear ();
 					else {
@@ -128,6 +129,7 @@ public static class Host
 						if (filter != null && text == null && filter.sharedMesh != null && filter.sharedMesh.vertices.Length > 0) {
 							Texture tex = renderer.sharedMaterial != null ? renderer.sharedMaterial.mainTexture : null;
 							shows.Add ("mesh" + (tex != null ? " " + tex.name : ""));
+							mesh = filter.sharedMesh;
 						}
 					}
 				}
@@ -140,6 +142,8 @@ public static class Host
 				Camera cam = CameraOf (go.transform);
 				if (cam == null) continue;
 				Vector3 p = cam.WorldToScreenPoint (go.transform.TransformPoint (CentreOf (collider, filter, text != null)));
+				// A GUIText's position is a fraction of the screen.
+				if (guiText != null && text == null) p = Vector3.Scale (go.transform.position, new Vector3 (Screen.width, Screen.height, 0));
 				Vector2 size = SizeOf (go, collider, filter, text != null);
 				float pixels = Screen.height * cam.rect.height / (2f * cam.orthographicSize);
 				float w = size.x * pixels, h = size.y * pixels;
@@ -148,6 +152,10 @@ public static class Host
 				if (alpha < 0.999f) sb.AppendFormat (CultureInfo.InvariantCulture, " alpha {0:F2}", alpha);
 				sb.AppendFormat (CultureInfo.InvariantCulture, " at ({0:F0}, {1:F0})", p.x, p.y);
 				if (w > 0) sb.AppendFormat (CultureInfo.InvariantCulture, " size {0:F0}x{1:F0}", w, h);
+				// A mesh: the lower-left corner of the part of its texture it shows, and its turn on the screen.
+				if (mesh != null && mesh.uv.Length > 0) sb.AppendFormat (CultureInfo.InvariantCulture, " uv ({0:F2}, {1:F2})", mesh.uv.Min (u => u.x), mesh.uv.Min (u => u.y));
+				float turn = (float)Math.Round ((go.transform.eulerAngles.z - cam.transform.eulerAngles.z + 720) % 360, 1) % 360;
+				if (mesh != null && turn != 0) sb.AppendFormat (CultureInfo.InvariantCulture, " turned {0:F1}", turn);
 				sb.Append ('\n');
 			}
 		foreach (string r in Engine.reports) sb.Append (r).Append ('\n');

@@ -233,7 +233,7 @@ public class GroupPuzzleGameControllerScript : MonoBehaviour
 		textCongratulations2.gameObject.SetActive (false);
 		textCongratulations2Shadow.gameObject.SetActive (false);
 
-		if (saveDataScript.lastUnlockedPatchworkName != "final")
+		if (puzzlePatchworkName != "final")
 		{
 			// Solved only activates jigsawFinalObject for non-final puzzles. Here it fades to
 			// transparent over one second and then releases its texture.

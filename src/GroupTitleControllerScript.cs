@@ -111,6 +111,7 @@ public class GroupTitleControllerScript : MonoBehaviour
 			buttonReplayPuzzle.SetActive (true);
 		}
 		buttonQuit.SetActive (true);
+		buttonReview.SetActive (!saveDataScript.globalData.rated);
 
 		// The attention marker stays until the expansion button has been pressed twice.
 		if (saveDataScript.globalData.expansionButtonPresses >= 2) {

@@ -7,24 +7,25 @@ using Xunit;
 public class JigsawTests
 {
 	// Drags each piece k of the open jigsaw to its cell in the picture turned turns[k % turns.Length] quarters, then
-	// turns it (Rotate button, then right clicks) to match. Child k of GroupPuzzlePieces is cut at column k / dim, row k % dim.
+	// turns it (Rotate button, then right clicks) to match. Child k + 1 of GroupPuzzlePieces (after the finished picture)
+	// is cut at column k / dim, row k % dim.
 	static void Solve (params int[] turns)
 	{
 		Transform group = Play.Find ("GroupPuzzlePieces").transform;
-		int dim = (int)Math.Sqrt (group.childCount);
+		int dim = (int)Math.Sqrt (group.childCount - 1);
 		Camera gui = Play.Find ("GUI Camera").GetComponent<Camera> ();
 		Func<PosRot, string> at = c => {
 			Vector3 p = gui.WorldToScreenPoint (group.TransformPoint (new Vector3 (2 * c.x - dim + 1, 2 * c.y - dim + 1, 0) * 0.8f / dim));
 			return FormattableString.Invariant ($" {p.x} {p.y}\n");
 		};
 		for (int k = 0; k < dim * dim; k++) {
-			PosRot home = new PosRot { x = k / dim, y = k % dim }, now = group.GetChild (k).GetComponent<PuzzleGamePieceScript> ().currentPosRot;
+			PosRot home = new PosRot { x = k / dim, y = k % dim }, now = group.GetChild (k + 1).GetComponent<PuzzleGamePieceScript> ().currentPosRot;
 			for (int r = 0; r < turns[k % turns.Length]; r++) home = new PosRot { x = home.y, y = dim - 1 - home.x };
 			if (!PosRot.SameLocation (now, home))
 				Play.Run ("down" + at (now) + string.Concat (Enumerable.Repeat ("move" + at (home), 8)) + "up\nwait 0.6");
 		}
 		for (int k = 0; k < dim * dim; k++) {
-			PuzzleGamePieceScript piece = group.GetChild (k).GetComponent<PuzzleGamePieceScript> ();
+			PuzzleGamePieceScript piece = group.GetChild (k + 1).GetComponent<PuzzleGamePieceScript> ();
 			for (int i = 0, n = (turns[k % turns.Length] - piece.currentPosRot.rot + 4) % 4; i < n; i++)
 				if (i > 0) Play.Run ("rclick" + at (piece.currentPosRot) + "wait 0.3");
 				else {
@@ -51,6 +52,7 @@ public class JigsawTests
 		Solve (1);
 		string screen = Play.Screen ();
 		Assert.Contains ("TextCongratulations2: text \"YOU UNLOCKED THE BEACH\"", screen);
+		Assert.Matches ("JigsawFinalObject: mesh titleobject at .*\\)\n", screen);
 		Assert.Contains ("AchievementSprite: sprite achievement-puzzle4", screen);
 		Assert.Matches ("\"puzzlePieces\":0,.*\"beach\".*\"4PiecePuzzle\":1", PlayerPrefs.GetString ("game00"));
 		Play.Click ("ButtonOK", 10);
@@ -72,12 +74,18 @@ public class JigsawTests
 		string screen = Play.Screen ();
 		Assert.Contains ("TextCongratulations2: text \"YOU COMPLETED EVERY PATCHWORK\"", screen);
 		Assert.Contains ("AchievementSprite: sprite achievement-final", screen);
+		Assert.Contains ("Fireworks: particles", screen);
 		Assert.Contains ("GroupTitle/Logo: sprite logo", screen);
 		Assert.True (Math.Abs (Quaternion.Dot (Camera.main.transform.rotation, puzzleCamera.transform.rotation)) > 0.9999f);
 		Play.Click ("ButtonOK", 5);
 		screen = Play.Screen ();
 		Assert.Contains ("UnityTextPlay: text \"RANDOM\"", screen);
 		Assert.DoesNotContain ("PuzzleCountText", screen);
+		Play.Click ("ButtonReplayPuzzle", 1.5f);
+		Play.Click ("ButtonPuzzle4", 4);
+		Solve (0);
+		Play.Click ("ButtonOK", 3);
+		Assert.DoesNotContain ("JigsawFinalObject", Play.Screen ());
 		Assert.Empty (Engine.errors);
 	}
 

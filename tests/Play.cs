@@ -15,10 +15,9 @@ public static class Play
 	public static void Start (string scene = "GameScene", bool keepFiles = false)
 	{
 		if (!keepFiles) {
+			// Empty files, as mktemp makes them: an empty store.
 			prefs = Path.GetTempFileName ();
 			cloud = Path.GetTempFileName ();
-			File.Delete (prefs);
-			File.Delete (cloud);
 		}
 		GlobalSingleton.inst.buttonPriority = 0;
 		Host.Start (new[] { scene, "--prefs", prefs, "--cloud", cloud, "--seed", "1" });

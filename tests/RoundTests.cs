@@ -33,7 +33,8 @@ public class RoundTests
 		Assert.Matches ("object-\\w+: mesh titleobject at \\(512, 384\\)", screen);
 		Assert.Contains ("GroupGame/PatchworkMeshX4-15: mesh patchwork alpha 0.", screen);
 		Assert.Contains ("sound: gameplay", screen);
-		Play.Run ("wait 5.5");
+		// The first find lands on the frame the buttons appear, still at scale 0.
+		while (Play.Find ("ButtonBack") == null) Play.Run ("wait 0.01");
 		screen = Play.Screen ();
 		Assert.Contains ("GroupGame/PatchworkMeshX4-15: mesh patchwork at", screen);
 		string[] list = ObjectList ();
@@ -47,6 +48,7 @@ public class RoundTests
 		Assert.Contains ("ObjectListText0: text \"" + list[1] + "\"", screen);
 		Assert.DoesNotContain ("\"" + list[0] + "\"", screen);
 		Assert.DoesNotContain ("GroupGame/" + list[0] + ":", screen);
+		Assert.Contains ("FoundObjectParticle(Clone): particles", screen);
 		Assert.Equal (at, Play.ScreenPoint ("FoundObjectParticle(Clone)"));
 		Assert.Equal (1, Play.Save.gameData.achievements["ObjectsFound"]);
 

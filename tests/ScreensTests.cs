@@ -161,6 +161,8 @@ public class ScreensTests
 		Assert.False (Engine.quit);
 		Play.Click ("ButtonQuit", 1);
 		Assert.True (Engine.quit);
+		Play.Restart ();
+		Assert.DoesNotContain ("ButtonReview", Play.Screen ());
 		Assert.Empty (Engine.errors);
 	}
 }

@@ -182,6 +182,9 @@ namespace UnityEngine
 		static void Visit (GameObject go, GameObject root, bool now)
 		{
 			if (go != root && !go.selfActive) return;
+			// As in the engine, a particle system set to play on awake plays when its object becomes active.
+			foreach (ParticleSystem ps in go.components.OfType<ParticleSystem> ())
+				if (now && ps.playOnAwake) ps.Play ();
 			foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour> ().ToList ()) {
 				if (mb.destroyed) continue;
 				if (now) Activate (mb);

@@ -178,9 +178,9 @@ namespace UnityEngine
 
 		internal static void Reload ()
 		{
-			values = Engine.prefsFile != null && File.Exists (Engine.prefsFile)
+			values = (Engine.prefsFile != null && File.Exists (Engine.prefsFile)
 				? JsonConvert.DeserializeObject<Dictionary<string, string>> (File.ReadAllText (Engine.prefsFile))
-				: new Dictionary<string, string> ();
+				: null) ?? new Dictionary<string, string> ();
 		}
 
 		public static string GetString (string key, string defaultValue = "")

@@ -224,7 +224,8 @@ namespace UnityEngine
 		public override bool Raycast (Ray ray, out RaycastHit hitInfo, float maxDistance)
 		{
 			hitInfo = new RaycastHit ();
-			if (!enabled || !gameObject.activeInHierarchy) return false;
+			Vector3 s = transform.lossyScale;
+			if (!enabled || !gameObject.activeInHierarchy || s.x * s.y * s.z == 0) return false;
 			Vector3 o = transform.InverseTransformPoint (ray.origin);
 			Vector3 d = transform.InverseTransformPoint (ray.origin + ray.direction) - o;
 			float[] oo = { o.x, o.y, o.z }, dd = { d.x, d.y, d.z }, lo = { center.x - size.x / 2, center.y - size.y / 2, center.z - size.z / 2 }, hi = { center.x + size.x / 2, center.y + size.y / 2, center.z + size.z / 2 };
@@ -277,11 +278,15 @@ namespace UnityEngine
 			public bool loop { get { return system.looping; } set { system.looping = value; } }
 		}
 		internal bool looping = true;
-		public bool isPlaying { get; private set; }
+		public bool playOnAwake = true;
+		bool playing;
+		float started;
+		// As with the engine's default duration of 5 s: a system that doesn't loop stops when it is over.
+		public bool isPlaying { get { return playing && (looping || Time.time < started + 5); } }
 		public bool loop { get { return looping; } set { looping = value; } }
 		public MainModule main { get { return new MainModule { system = this }; } }
-		public void Play () { isPlaying = true; }
-		public void Stop () { isPlaying = false; }
+		public void Play () { playing = true; started = Time.time; }
+		public void Stop () { playing = false; }
 		public void Clear () { }
 	}
 }
