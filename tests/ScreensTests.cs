@@ -111,7 +111,7 @@ public class ScreensTests
 		string screen = Play.Screen ();
 		Assert.Contains ("TextHeader: text \"SELECT LANGUAGE\"", screen);
 		Assert.Contains ("ButtonAR/Label: text \"ﺔﻴﺑﺮﻌﻟﺍ\" font Arabic", screen);
-		string shows = "EN \"PLAY GAME\" font Latin|FR \"JOUER\" font Latin|JA \"PLAY GAME\" font CJK|BG \"PLAY GAME\" font Cyrillic";
+		string shows = "EN \"PLAY GAME\" font Latin|FR \"JOUER\" font Latin|DE \"SPIELEN\" font Latin|JA \"プレイ\" font CJK|BG \"ИГРАЙ\" font Cyrillic";
 		foreach (string code in "EN FR ES DE IT NL ZH JA KO RU PL PT SV DA HU SR RO CS BG AR".Split (' ')) {
 			if (code != "EN")
 				Play.Click ("ButtonLanguage", 1.5f);
