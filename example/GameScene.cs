@@ -38,7 +38,6 @@ static class GameScene
 		SaveDataScript save = global.AddComponent<SaveDataScript> ();
 		fontManager = global.AddComponent<FontManager> ();
 		fontManager.fontList = "Latin Arabic CJK Cyrillic".Split (' ').Select (n => new Font (n)).ToArray ();
-		fontManager.currentFont = fontManager.fontList[0];
 		flow.patchworkUnlockOrderPerExpansion = new[] {
 			Order (Info ("garden", 0, 0.4f, 0.6f, 0.3f), Info ("kitchen", 0, 0.9f, 0.8f, 0.6f), Info ("beach", 4, 0.95f, 0.85f, 0.55f), Info ("toys", 9, 0.8f, 0.3f, 0.3f), Info ("final", 25, 0.3f, 0.3f, 0.5f)),
 			Order (Info ("circus", 0, 0.9f, 0.3f, 0.4f), Info ("farm", 0, 0.6f, 0.75f, 0.35f), Info ("space", 4, 0.1f, 0.1f, 0.25f), Info ("ocean", 9, 0.2f, 0.45f, 0.8f))
@@ -49,7 +48,6 @@ static class GameScene
 
 		GameObject music = Obj ("Music", null);
 		AudioSource musicSource = music.AddComponent<AudioSource> ();
-		musicSource.loop = true;
 		MusicScript musicScript = music.AddComponent<MusicScript> ();
 		musicScript.groupGlobal = g;
 		musicScript.themeMusic = Clip ("theme");
@@ -348,7 +346,6 @@ static class GameScene
 	static Camera Cam (GameObject go, float size)
 	{
 		Camera c = go.AddComponent<Camera> ();
-		c.orthographic = true;
 		c.orthographicSize = size;
 		return c;
 	}

@@ -52,7 +52,6 @@ public static class ZoomIn
 		endCamera.transform.position = new Vector3 (100, 0, -10);
 		Camera end = endCamera.AddComponent<Camera> ();
 		end.orthographicSize = 1;
-		end.depth = 1;
 		zoom.endSprites = new tk2dSprite[4];
 		for (int i = 0; i < 4; i++) {
 			GameObject sprite = new GameObject ("End" + (i + 1));

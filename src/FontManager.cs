@@ -6,7 +6,7 @@ public class FontManager : MonoBehaviour {
 
     public Font currentFont;
 
-	void Awake () {
+	void Start () {
 		SwitchCurrentFont ();
 	}
 

@@ -74,7 +74,7 @@ public class PatchworkInstantiateScript : MonoBehaviour {
 		ClearHiddenObjects();
 		// One line per object: KEY, x1, y1, x2, y2 (the box on the picture), tab separated.
 		List<string> lines = new List<string>(Resources.Load<TextAsset>("HiddenObjects/" + newPatchworkName).text.Split(new char[] {'\n'}, System.StringSplitOptions.RemoveEmptyEntries));
-		for (int i = 0; i < info.toFind && lines.Count > 0; i++) {
+		for (int i = 0; i < info.toFind; i++) {
 			int r = Random.Range(0, lines.Count);
 			string[] field = lines[r].Trim().Split('\t');
 			lines.RemoveAt(r);

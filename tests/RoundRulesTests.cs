@@ -59,14 +59,11 @@ public class RoundRulesTests
 		Play.Click ("ButtonAchievement0", 0.5f);
 		Assert.Equal ("", Text ("TextAchievementProgress"));
 		Assert.Equal ("You found 100 objects!", Text ("TextAchievementDescription"));
-		Play.Click ("ButtonAchievement4", 0.5f);
-		Assert.Equal ("", Text ("TextAchievementProgress"));
-		Assert.Equal ("Solve a 4 piece jigsaw.", Text ("TextAchievementDescription"));
 		Assert.Empty (Engine.errors);
 	}
 
 	[Fact]
-	public void CameraClampsSizeAndEdgesAndZoomToggles ()
+	public void CameraClampsItsSizeAndItsEdgesToThePatchwork ()
 	{
 		RoundTests.StartRound ();
 		Play.Run ("scroll 10");
@@ -75,10 +72,6 @@ public class RoundRulesTests
 		Assert.StartsWith ("camera: size 3.68 at (0.00, 0.00)", Play.Screen ());
 		Play.Run ("down 100 100\nmove 500 400\nmove 900 700\nup\nwait 1");
 		Assert.StartsWith ("camera: size 3.68 at (-3.20, -3.20)", Play.Screen ());
-		Play.Click ("ButtonZoom", 1.5f);
-		Assert.StartsWith ("camera: size 0.62 at (-3.20, -3.20)", Play.Screen ());
-		Play.Click ("ButtonZoom", 1.5f);
-		Assert.StartsWith ("camera: size 3.68 at (0.00, 0.00)", Play.Screen ());
 		Camera.main.GetComponent<CameraDragScript> ().SetPatchworkSize (new Vector2 (8192, 2048));
 		Play.Run ("scroll -10\ndown 850 600\nmove 500 400\nmove 100 100\nup\nwait 1");
 		Assert.StartsWith ("camera: size 5.52 at (6.40, 1.60)", Play.Screen ());

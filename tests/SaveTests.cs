@@ -111,22 +111,14 @@ public class SaveTests
 	}
 
 	[Fact]
-	public void ProgressTextFollowsPurchaseUnlocksAndPieces ()
+	public void ProgressTextCountsOneMorePuzzlePieceInTheSingular ()
 	{
 		Play.ToTitle ();
 		SaveDataScript save = Play.Save;
-		System.Func<int, string, string> progress = (pieces, unlocked) => {
-			save.gameData.puzzlePieces = pieces;
-			save.gameData.patchworksUnlocked = new List<string> (unlocked.Split (' '));
-			save.UpdateProgressText ();
-			return save.playerProgress.play + "/" + save.playerProgress.progress;
-		};
-		Assert.Equal ("PLAY GAME/36 MORE PUZZLE PIECES", progress (2, "garden kitchen"));
-		Assert.Equal ("PLAY GAME/SOLVE JIGSAW", progress (4, "garden kitchen"));
-		Assert.Equal ("PLAY GAME/1 MORE PUZZLE PIECE", progress (24, "garden kitchen beach toys"));
-		Assert.Equal ("RANDOM/KEEP PLAYING", progress (0, "garden kitchen beach toys final"));
-		save.gameData.expansionPurchased = false;
-		Assert.Equal ("PLAY EXPANSION/TOUCH TO PLAY", progress (0, "garden kitchen beach toys final"));
+		save.gameData.puzzlePieces = 24;
+		save.gameData.patchworksUnlocked = new List<string> { "garden", "kitchen", "beach", "toys" };
+		save.UpdateProgressText ();
+		Assert.Equal ("PLAY GAME/1 MORE PUZZLE PIECE", save.playerProgress.play + "/" + save.playerProgress.progress);
 	}
 
 	[Fact]

@@ -35,7 +35,6 @@ namespace UnityEngine
 		public static List<string> errors = new List<string> ();
 		public static string resourcesRoot = System.IO.Path.Combine (AppContext.BaseDirectory, "Resources");
 		public static string prefsFile;
-		public static string currentScene;
 
 		public static void Report (string line) { reports.Add (line); }
 
@@ -68,7 +67,6 @@ namespace UnityEngine
 				DestroyNow (go);
 			foreach (Object o in Object.live.Where (o => !(o is GameObject) && !(o is Component)).ToList ())
 				DestroyNow (o);
-			currentScene = name;
 			// As when the engine loads a scene: the whole scene is built first, then each active
 			// behaviour wakes in the order it was created.
 			loading = true;

@@ -9,12 +9,9 @@ namespace UnityEngine
 		public float x, y;
 		public Vector2 (float x, float y) { this.x = x; this.y = y; }
 		public static Vector2 zero { get { return new Vector2 (0, 0); } }
-		public static Vector2 one { get { return new Vector2 (1, 1); } }
 		public float magnitude { get { return (float)Math.Sqrt (x * x + y * y); } }
 		public static float Distance (Vector2 a, Vector2 b) { return (a - b).magnitude; }
-		public static Vector2 operator + (Vector2 a, Vector2 b) { return new Vector2 (a.x + b.x, a.y + b.y); }
 		public static Vector2 operator - (Vector2 a, Vector2 b) { return new Vector2 (a.x - b.x, a.y - b.y); }
-		public static Vector2 operator * (Vector2 a, float d) { return new Vector2 (a.x * d, a.y * d); }
 		public static bool operator == (Vector2 a, Vector2 b) { return (a - b).magnitude < 1e-5f; }
 		public static bool operator != (Vector2 a, Vector2 b) { return !(a == b); }
 		public override bool Equals (object o) { return o is Vector2 && this == (Vector2)o; }
@@ -28,7 +25,6 @@ namespace UnityEngine
 	{
 		public float x, y, z;
 		public Vector3 (float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-		public Vector3 (float x, float y) { this.x = x; this.y = y; z = 0; }
 		public static Vector3 zero { get { return new Vector3 (0, 0, 0); } }
 		public static Vector3 one { get { return new Vector3 (1, 1, 1); } }
 		public static Vector3 back { get { return new Vector3 (0, 0, -1); } }
@@ -52,7 +48,6 @@ namespace UnityEngine
 		}
 		public static Vector3 operator + (Vector3 a, Vector3 b) { return new Vector3 (a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator - (Vector3 a, Vector3 b) { return new Vector3 (a.x - b.x, a.y - b.y, a.z - b.z); }
-		public static Vector3 operator - (Vector3 a) { return new Vector3 (-a.x, -a.y, -a.z); }
 		public static Vector3 operator * (Vector3 a, float d) { return new Vector3 (a.x * d, a.y * d, a.z * d); }
 		public static Vector3 operator * (float d, Vector3 a) { return a * d; }
 		public static Vector3 operator / (Vector3 a, float d) { return new Vector3 (a.x / d, a.y / d, a.z / d); }
@@ -105,7 +100,6 @@ namespace UnityEngine
 				}
 				return new Vector3 (Wrap (ex), Wrap (ey), Wrap (ez));
 			}
-			set { this = Euler (value); }
 		}
 
 		static float Wrap (float a) { a %= 360f; return a < 0 ? a + 360f : a; }
@@ -171,7 +165,6 @@ namespace UnityEngine
 	{
 		public const float PI = (float)Math.PI;
 		public const float Rad2Deg = (float)(180.0 / Math.PI);
-		public const float Deg2Rad = (float)(Math.PI / 180.0);
 		public static float Clamp (float v, float min, float max) { return v < min ? min : (v > max ? max : v); }
 		public static int Clamp (int v, int min, int max) { return v < min ? min : (v > max ? max : v); }
 		public static float Clamp01 (float v) { return Clamp (v, 0, 1); }
@@ -179,10 +172,8 @@ namespace UnityEngine
 		public static float Sqrt (float f) { return (float)Math.Sqrt (f); }
 		public static float Cos (float f) { return (float)Math.Cos (f); }
 		public static float Sin (float f) { return (float)Math.Sin (f); }
-		public static float Abs (float f) { return Math.Abs (f); }
 		public static float Floor (float f) { return (float)Math.Floor (f); }
 		public static int FloorToInt (float f) { return (int)Math.Floor (f); }
-		public static int RoundToInt (float f) { return (int)Math.Round (f); }
 		public static float Max (float a, float b) { return Math.Max (a, b); }
 		public static float Min (float a, float b) { return Math.Min (a, b); }
 
@@ -220,10 +211,6 @@ namespace UnityEngine
 			t = Mathf.Clamp01 (t);
 			return new Color (a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
 		}
-		public static bool operator == (Color x, Color y) { return x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a; }
-		public static bool operator != (Color x, Color y) { return !(x == y); }
-		public override bool Equals (object o) { return o is Color && this == (Color)o; }
-		public override int GetHashCode () { return r.GetHashCode () ^ a.GetHashCode (); }
 		public override string ToString () { return string.Format ("RGBA({0:F2}, {1:F2}, {2:F2}, {3:F2})", r, g, b, a); }
 	}
 
@@ -258,10 +245,5 @@ namespace UnityEngine
 		}
 	}
 
-	public struct RaycastHit
-	{
-		public Vector3 point;
-		public float distance;
-		public Collider collider;
-	}
+	public struct RaycastHit { }
 }

@@ -62,7 +62,6 @@ namespace UnityEngine
 		public static T FindObjectOfType<T> () where T : Object { return (T)FindObjectOfType (typeof (T)); }
 
 		public static T Instantiate<T> (T original) where T : Object { return (T)Engine.Clone (original); }
-		public static Object Instantiate (Object original) { return Engine.Clone (original); }
 	}
 
 	public sealed class GameObject : Object
@@ -73,7 +72,6 @@ namespace UnityEngine
 		public int layer;
 		public Transform transform { get; private set; }
 
-		public GameObject () : this ("New Game Object") { }
 		public GameObject (string name)
 		{
 			this.name = name;
@@ -117,17 +115,12 @@ namespace UnityEngine
 
 		public Component GetComponent (Type type) { return components.FirstOrDefault (c => !c.destroyed && type.IsInstanceOfType (c)); }
 		public T GetComponent<T> () { return (T)(object)GetComponent (typeof (T)); }
-		public T[] GetComponents<T> () { return components.Where (c => !c.destroyed && c is T).Cast<T> ().ToArray (); }
-		public T GetComponentInChildren<T> () { return GetComponentsInChildren<T> (false).FirstOrDefault (); }
-		public T[] GetComponentsInChildren<T> (bool includeInactive = false)
+		public T GetComponentInChildren<T> ()
 		{
-			List<T> list = new List<T> ();
 			foreach (GameObject go in transform.Tree ())
-				if (includeInactive || go.activeInHierarchy) list.AddRange (go.GetComponents<T> ());
-			return list.ToArray ();
+				if (go.activeInHierarchy && go.GetComponent<T> () != null) return go.GetComponent<T> ();
+			return default (T);
 		}
-
-		public bool CompareTag (string t) { return tag == t; }
 
 		public void SendMessage (string methodName) { SendMessage (methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage (string methodName, object value) { SendMessage (methodName, value, SendMessageOptions.RequireReceiver); }
@@ -158,32 +151,15 @@ namespace UnityEngine
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject.transform; } }
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
-		public Component GetComponent (Type type) { return gameObject.GetComponent (type); }
+		public string tag { get { return gameObject.tag; } }
 		public T GetComponent<T> () { return gameObject.GetComponent<T> (); }
-		public T[] GetComponents<T> () { return gameObject.GetComponents<T> (); }
-		public T GetComponentInChildren<T> () { return gameObject.GetComponentInChildren<T> (); }
-		public T[] GetComponentsInChildren<T> (bool includeInactive = false) { return gameObject.GetComponentsInChildren<T> (includeInactive); }
-		public bool CompareTag (string t) { return gameObject.tag == t; }
 		public void SendMessage (string methodName) { gameObject.SendMessage (methodName); }
 		public void SendMessage (string methodName, object value) { gameObject.SendMessage (methodName, value); }
-		public void SendMessage (string methodName, object value, SendMessageOptions options) { gameObject.SendMessage (methodName, value, options); }
-		public void BroadcastMessage (string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObject.BroadcastMessage (methodName, value, options); }
 	}
 
 	public class Behaviour : Component
 	{
-		bool isEnabled = true;
-		public bool enabled {
-			get { return isEnabled; }
-			set {
-				if (isEnabled == value) return;
-				isEnabled = value;
-				MonoBehaviour mb = this as MonoBehaviour;
-				if (mb != null && mb.awoken && gameObject.activeInHierarchy) Engine.Call (mb, value ? "OnEnable" : "OnDisable", null, false);
-			}
-		}
-		public bool isActiveAndEnabled { get { return isEnabled && gameObject.activeInHierarchy; } }
+		public bool enabled = true;
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -191,8 +167,6 @@ namespace UnityEngine
 		internal bool awoken, started;
 
 		public Coroutine StartCoroutine (IEnumerator routine) { return Engine.StartCoroutine (this, routine); }
-		public void StopAllCoroutines () { Engine.StopCoroutines (this); }
-		public static void print (object message) { Debug.Log (message); }
 	}
 
 	public class ScriptableObject : Object
@@ -200,7 +174,7 @@ namespace UnityEngine
 		public static T CreateInstance<T> () where T : ScriptableObject { return (T)Activator.CreateInstance (typeof (T), true); }
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		Transform parentTransform;
 		internal List<Transform> children = new List<Transform> ();
@@ -230,7 +204,6 @@ namespace UnityEngine
 		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild (int i) { return children[i]; }
-		public IEnumerator GetEnumerator () { return children.ToList ().GetEnumerator (); }
 
 		internal IEnumerable<GameObject> Tree ()
 		{
@@ -271,7 +244,6 @@ namespace UnityEngine
 		}
 		public Vector3 lossyScale { get { return parentTransform == null ? localScale : Vector3.Scale (parentTransform.lossyScale, localScale); } }
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler (value); } }
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler (value); } }
 
 		public void Rotate (float x, float y, float z) { localRotation = localRotation * Quaternion.Euler (x, y, z); }
 		public void Rotate (Vector3 eulers) { Rotate (eulers.x, eulers.y, eulers.z); }

@@ -19,7 +19,6 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; }
-		public float progress { get { return isDone ? 1 : 0; } }
 	}
 
 	public static class Time
@@ -27,7 +26,6 @@ namespace UnityEngine
 		public static float deltaTime { get { return 1f / 60f; } }
 		public static float fixedDeltaTime { get { return 0.02f; } }
 		public static float time { get; internal set; }
-		public static int frameCount { get { return Engine.frame; } }
 	}
 
 	public static class Random
@@ -35,7 +33,6 @@ namespace UnityEngine
 		internal static System.Random generator = new System.Random (0);
 		public static int Range (int min, int max) { return max <= min ? min : generator.Next (min, max); }
 		public static float Range (float min, float max) { return min + (float)generator.NextDouble () * (max - min); }
-		public static float value { get { return (float)generator.NextDouble (); } }
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -44,11 +41,8 @@ namespace UnityEngine
 	{
 		public int fingerId;
 		public Vector2 position;
-		public Vector2 deltaPosition;
 		public TouchPhase phase;
 	}
-
-	public enum KeyCode { Escape }
 
 	public static class Input
 	{
@@ -87,7 +81,7 @@ namespace UnityEngine
 				Touch old;
 				bool had = before.TryGetValue (t.Key, out old) && old.phase != TouchPhase.Ended;
 				TouchPhase phase = lifted.Contains (t.Key) ? TouchPhase.Ended : !had ? TouchPhase.Began : (old.position == t.Value ? TouchPhase.Stationary : TouchPhase.Moved);
-				current.Add (new Touch { fingerId = t.Key, position = t.Value, deltaPosition = had ? t.Value - old.position : Vector2.zero, phase = phase });
+				current.Add (new Touch { fingerId = t.Key, position = t.Value, phase = phase });
 			}
 			bool touching = current.Count > 0 && current.Any (t => t.phase != TouchPhase.Ended);
 			if (current.Count > 0) mouse = current[0].position;
@@ -123,7 +117,7 @@ namespace UnityEngine
 
 	public struct Resolution
 	{
-		public int width, height, refreshRate;
+		public int width, height;
 	}
 
 	public static class SleepTimeout
@@ -135,10 +129,9 @@ namespace UnityEngine
 	{
 		public static int width { get; internal set; }
 		public static int height { get; internal set; }
-		public static float dpi { get { return 96; } }
 		public static int sleepTimeout { get; set; }
 		public static Rect safeArea { get { return new Rect (0, 0, width, height); } }
-		public static Resolution[] resolutions { get { return new[] { new Resolution { width = width, height = height, refreshRate = 60 } }; } }
+		public static Resolution[] resolutions { get { return new[] { new Resolution { width = width, height = height } }; } }
 	}
 
 	public enum RuntimePlatform { OSXPlayer, WindowsPlayer, IPhonePlayer, Android, LinuxPlayer }
@@ -147,7 +140,6 @@ namespace UnityEngine
 	{
 		public static int targetFrameRate { get; set; }
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-		public static string identifier { get { return "game"; } }
 		public static void Quit () { Engine.quit = true; }
 		public static void OpenURL (string url) { Engine.Report ("url: " + url); }
 		public static AsyncOperation LoadLevelAsync (string name)
@@ -168,7 +160,6 @@ namespace UnityEngine
 	{
 		public static Logger unityLogger { get; } = new Logger { logEnabled = true };
 		public static void Log (object message) { if (unityLogger.logEnabled) Console.Error.WriteLine (message); }
-		public static void LogWarning (object message) { Log (message); }
 		public static void LogError (object message) { if (unityLogger.logEnabled) Console.Error.WriteLine ("Error: " + message); }
 	}
 
@@ -190,7 +181,6 @@ namespace UnityEngine
 		}
 		public static void SetString (string key, string value) { values[key] = value; }
 		public static bool HasKey (string key) { return values.ContainsKey (key); }
-		public static void DeleteKey (string key) { values.Remove (key); }
 		public static void Save ()
 		{
 			if (Engine.prefsFile != null) File.WriteAllText (Engine.prefsFile, JsonConvert.SerializeObject (values));

@@ -9,12 +9,10 @@ namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = 5f;
 		public Color backgroundColor = Color.black;
 		public Rect rect = new Rect (0, 0, 1, 1);
 		public RenderTexture targetTexture;
-		public float depth;
 		public float nearClipPlane = 0.3f;
 
 		public static Camera main {
@@ -73,11 +71,9 @@ namespace UnityEngine
 
 	public class Texture2D : Texture
 	{
-		Color pixel = Color.white;
 		public Texture2D (int width, int height) { this.width = width; this.height = height; }
 		public Texture2D (int width, int height, TextureFormat format, bool mipChain) : this (width, height) { }
-		public void SetPixel (int x, int y, Color c) { pixel = c; }
-		public Color GetPixel (int x, int y) { return pixel; }
+		public void SetPixel (int x, int y, Color c) { }
 		public void Apply () { }
 
 		// A PNG's size is in its header: width and height, big-endian, at bytes 16 and 20.
@@ -108,7 +104,6 @@ namespace UnityEngine
 
 	public static class Resources
 	{
-		public static Object Load (string path) { return Load (path, typeof (Object)); }
 		public static T Load<T> (string path) where T : Object { return Load (path, typeof (T)) as T; }
 
 		public static Object Load (string path, Type type)
@@ -150,7 +145,6 @@ namespace UnityEngine
 				shared = false;
 				return ownMesh;
 			}
-			set { ownMesh = value; shared = true; }
 		}
 		public Mesh sharedMesh { get { return ownMesh; } }
 		internal void ShareMesh () { shared = true; }
@@ -172,7 +166,7 @@ namespace UnityEngine
 			}
 			set { ownMaterial = value; shared = true; }
 		}
-		public Material sharedMaterial { get { return ownMaterial; } set { material = value; } }
+		public Material sharedMaterial { get { return ownMaterial; } }
 		internal void ShareMaterial () { shared = true; }
 	}
 
@@ -181,7 +175,6 @@ namespace UnityEngine
 	public class Font : Object
 	{
 		public Material material;
-		public Font () { }
 		public Font (string name) { this.name = name; material = new Material ((Shader)null) { name = name }; }
 	}
 
@@ -191,8 +184,6 @@ namespace UnityEngine
 		public Font font;
 		public float characterSize = 1;
 		public float offsetZ;
-		public int fontSize;
-		public Color color = Color.white;
 	}
 
 	public class GUIText : Behaviour
@@ -240,17 +231,12 @@ namespace UnityEngine
 				tmax = Math.Min (tmax, Math.Max (t1, t2));
 			}
 			if (tmax < tmin || tmax < 0) return false;
-			Vector3 point = transform.TransformPoint (o + d * Math.Max (tmin, 0));
-			float distance = Vector3.Distance (point, ray.origin);
-			if (distance > maxDistance) return false;
-			hitInfo = new RaycastHit { point = point, distance = distance, collider = this };
-			return true;
+			return Vector3.Distance (transform.TransformPoint (o + d * Math.Max (tmin, 0)), ray.origin) <= maxDistance;
 		}
 	}
 
 	public class AudioClip : Object
 	{
-		public AudioClip () { }
 		public AudioClip (string name) { this.name = name; }
 		public static AudioClip Create (string name, int lengthSamples, int channels, int frequency, bool stream) { return new AudioClip (name); }
 	}
@@ -259,7 +245,7 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1;
-		public bool loop, mute;
+		public bool loop;
 		public bool isPlaying { get; private set; }
 		public void Play ()
 		{
@@ -275,7 +261,7 @@ namespace UnityEngine
 		public struct MainModule
 		{
 			internal ParticleSystem system;
-			public bool loop { get { return system.looping; } set { system.looping = value; } }
+			public bool loop { set { system.looping = value; } }
 		}
 		internal bool looping = true;
 		public bool playOnAwake = true;
@@ -283,10 +269,9 @@ namespace UnityEngine
 		float started;
 		// As with the engine's default duration of 5 s: a system that doesn't loop stops when it is over.
 		public bool isPlaying { get { return playing && (looping || Time.time < started + 5); } }
-		public bool loop { get { return looping; } set { looping = value; } }
+		public bool loop { set { looping = value; } }
 		public MainModule main { get { return new MainModule { system = this }; } }
 		public void Play () { playing = true; started = Time.time; }
-		public void Stop () { playing = false; }
 		public void Clear () { }
 	}
 }
