@@ -42,8 +42,9 @@ public class JigsawTests
 		Play.ToTitle ();
 		Play.Save.gameData.puzzlePieces = 4;
 		Play.Click ("ButtonPlay", 4);
-		Assert.Equal (4, Regex.Matches (Play.Screen (), "PuzzleGamePiece\\(Clone\\): mesh puzzle").Count);
-		Assert.Contains (UnityEngine.Object.FindObjectsOfType<PuzzleGamePieceScript> (), p => p.currentPosRot.rot != 0);
+		string pieces = Play.Screen ();
+		Assert.Equal (4, Regex.Matches (pieces, "PuzzleGamePiece\\(Clone\\): mesh puzzle at .* uv \\(0\\.[05]0, 0\\.[05]0\\)").Count);
+		Assert.Matches ("PuzzleGamePiece\\(Clone\\): mesh puzzle .* turned (90|180|270)\\.0", pieces);
 		Play.Click ("ButtonBack", 3);
 		Assert.Contains ("UnityTextProgress: text \"SOLVE JIGSAW\"", Play.Screen ());
 		Play.Click ("ButtonPlay", 4);

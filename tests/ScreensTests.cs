@@ -49,7 +49,7 @@ public class ScreensTests
 		Play.Run ("wait 0.1");
 		string screen = Play.Screen ();
 		Assert.Contains ("Will appear correctly as:\\n123 ﻲﺑﺮﻋ ﺺﻧ ﺍﺬﻫ !ﻢﻟﺎﻌﻟﺎﺑ ﺎﺒﺣﺮﻣ\"", screen);
-		Assert.Contains ("FixGUITextCS: text \"٢٠٢٤ ﻢْﻜُﻴْﻠَﻋَ ﻡُﻼَﺴَّﻟﺍ\"", screen);
+		Assert.Contains ("FixGUITextCS: text \"٢٠٢٤ ﻢْﻜُﻴْﻠَﻋَ ﻡُﻼَﺴَّﻟﺍ\" at (102, 307)", screen);
 		Assert.Contains ("Fix3dTextCS: text \"ﺯﺎﻐﻟﻷﺍ ﻲﻓ ﻢﻜﺑ ﻼًﻬﺳﻭ ﻼًﻫﺃ\"", screen);
 		Assert.Empty (Engine.errors);
 	}
