@@ -153,9 +153,11 @@ public static class Host
 				sb.AppendFormat (CultureInfo.InvariantCulture, " at ({0:F0}, {1:F0})", p.x, p.y);
 				if (w > 0) sb.AppendFormat (CultureInfo.InvariantCulture, " size {0:F0}x{1:F0}", w, h);
 				// A mesh: the lower-left corner of the part of its texture it shows, and its turn on the screen.
-				if (mesh != null && mesh.uv.Length > 0) sb.AppendFormat (CultureInfo.InvariantCulture, " uv ({0:F2}, {1:F2})", mesh.uv.Min (u => u.x), mesh.uv.Min (u => u.y));
-				float turn = (float)Math.Round ((go.transform.eulerAngles.z - cam.transform.eulerAngles.z + 720) % 360, 1) % 360;
-				if (mesh != null && turn != 0) sb.AppendFormat (CultureInfo.InvariantCulture, " turned {0:F1}", turn);
+				if (mesh != null) {
+					if (mesh.uv.Length > 0) sb.AppendFormat (CultureInfo.InvariantCulture, " uv ({0:F2}, {1:F2})", mesh.uv.Min (u => u.x), mesh.uv.Min (u => u.y));
+					float turn = (float)Math.Round ((go.transform.eulerAngles.z - cam.transform.eulerAngles.z + 720) % 360, 1) % 360;
+					if (turn != 0) sb.AppendFormat (CultureInfo.InvariantCulture, " turned {0:F1}", turn);
+				}
 				sb.Append ('\n');
 			}
 		foreach (string r in Engine.reports) sb.Append (r).Append ('\n');

@@ -117,9 +117,7 @@ namespace UnityEngine
 		public T GetComponent<T> () { return (T)(object)GetComponent (typeof (T)); }
 		public T GetComponentInChildren<T> ()
 		{
-			foreach (GameObject go in transform.Tree ())
-				if (go.activeInHierarchy && go.GetComponent<T> () != null) return go.GetComponent<T> ();
-			return default (T);
+			return transform.Tree ().Where (go => go.activeInHierarchy).Select (go => go.GetComponent<T> ()).FirstOrDefault (c => c != null);
 		}
 
 		public void SendMessage (string methodName) { SendMessage (methodName, null, SendMessageOptions.RequireReceiver); }
