@@ -213,7 +213,8 @@ public class ButtonScript : MonoBehaviour
 						
 			
 			AudioOneShot.instance.PlayButtonPressed ();	
-			sprite.color = buttonUpColor;
+			if (!stickyButton)
+				sprite.color = buttonUpColor;
 			if (targetObject)
 			{
 				// SendMessage runs before ButtonPressedEvent, so message receivers act first.

@@ -15,11 +15,11 @@ public class CloudPlayerPrefs : MonoBehaviour
 	public void Awake ()
 	{
 		DontDestroyOnLoad (this);
-		// A duplicate destroys itself but still overwrites instance below, so the static points at
-		// an object being destroyed.
+		// A duplicate destroys itself and leaves instance, with its queued cloud writes, alone.
 		if (FindObjectsOfType (GetType ()).Length > 1)
 		{
 			Destroy (gameObject);
+			return;
 		}
 
         instance = this;

@@ -39,9 +39,9 @@ public class FlashScreenScript : MonoBehaviour {
 		_texture.SetPixel(0, 0, new Color(1, 1, 1, _alpha));
 		_texture.Apply();
 
-		// OnGUI can run several times per frame, each adding deltaTime, so the fade may be faster
-		// than 2 s.
-		_timer = _timer + Time.deltaTime * 0.5f;
+		// OnGUI runs for several events a frame; only the repaint advances the fade.
+		if (Event.current.type == EventType.Repaint)
+			_timer = _timer + Time.deltaTime * 0.5f;
 		
 		_alpha = 1.0f - _timer;
 

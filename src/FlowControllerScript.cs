@@ -141,6 +141,8 @@ public class FlowControllerScript : MonoBehaviour
     {
         // Randomize patchwork from the unlocked list
         string newPatchworkName;
+        // With no other playable patchwork unlocked, the last one played is picked again.
+        int playable = saveDataScript.gameData.patchworksUnlocked.FindAll(n => n != "final" && System.Array.Exists(CurrentPatchworkUnlockOrder().patchworkUnlockOrder, item => item.patchworkName == n)).Count;
         do
         {
             // Range(0, Count + 1) can return Count, which is then folded onto the last index, so
@@ -168,7 +170,7 @@ public class FlowControllerScript : MonoBehaviour
                 newPatchworkName = string.Empty;
             }
         }
-        while (newPatchworkName == lastPlayedPatchwork || newPatchworkName == "final" || newPatchworkName == string.Empty);
+        while ((newPatchworkName == lastPlayedPatchwork && playable > 1) || newPatchworkName == "final" || newPatchworkName == string.Empty);
 
         lastPlayedPatchwork = newPatchworkName;
         groupGameControllerScript.NewPatchwork(newPatchworkName);

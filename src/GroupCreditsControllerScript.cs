@@ -80,8 +80,7 @@ public class GroupCreditsControllerScript : MonoBehaviour {
 			yield return 0;
 		}
 
-		// The last text item is never deactivated here.
-		for (i = 0; i < creditsTextItem.Length - 1; i++) {
+		for (i = 0; i < creditsTextItem.Length; i++) {
 			creditsTextItem[i].gameObject.SetActive (false);
 		}
 

@@ -209,9 +209,9 @@ public class GroupPuzzleGameControllerScript : MonoBehaviour
 		}
 		
 		yield return new WaitForSeconds (1);
-		// Only Texture2D objects named "puzzle" are destroyed here.
-		Texture2D[] textureList = FindObjectsOfType (typeof(Texture2D)) as Texture2D[];
-		foreach(Texture2D text2D in textureList)
+		// Textures named "puzzle" are destroyed here: the jigsaw's Texture2D or the final's RenderTexture.
+		Texture[] textureList = FindObjectsOfType (typeof(Texture)) as Texture[];
+		foreach(Texture text2D in textureList)
 		{
 			if (text2D.name == "puzzle")
 			{

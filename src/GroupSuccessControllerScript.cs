@@ -56,7 +56,7 @@ public class GroupSuccessControllerScript : MonoBehaviour
 		}
 		else
 		{
-			if (saveDataScript.temporaryGameData.hintsUsed > 1)
+			if (saveDataScript.temporaryGameData.hintsUsed > 0)
 			{
 				successTextItem[3].text = Language.Get("HINTSUSED");
 				successTextItem[4].text = saveDataScript.temporaryGameData.hintsUsed.ToString();

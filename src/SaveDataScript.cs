@@ -489,13 +489,14 @@ public class SaveDataScript : MonoBehaviour {
 			return;
 		}
 		Debug.Log("MergeCloud::cloud data is valid - continuing merge");
+		SaveGameData();
 		globalData = cloudGlobalData;
 		SaveGlobalData();
 		LoadGameData();
 
 		string cloudGameDataString = CloudPlayerPrefs.GetCloudString(GetPlayerPrefsKeyForCurrentGame());
 		GameData cloudGamedata = DeserializeGameData(cloudGameDataString);
-		if (cloudGamedata.totalTimePlayed > gameData.totalTimePlayed) {
+		if (cloudGamedata != null && cloudGamedata.totalTimePlayed > gameData.totalTimePlayed) {
 			Debug.Log("MergeCloud::CLOUD data has been played for longer - taking from cloud");
 			gameData = cloudGamedata;
 			UpdateNextPuzzleInfo();

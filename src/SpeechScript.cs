@@ -24,17 +24,16 @@ public class SpeechScript : MonoBehaviour
     {
         Debug.Log("PlaySpeech:" + objectKey + "=" + Language.GetUnfixed(objectKey));
 
+        if (!saveDataScript.globalData.sfx)
+        {
+            return;
+        }
+
         // An empty "SPEECH CODE" entry in the current language means item names are not spoken.
         string speechCode = Language.GetUnfixed("SPEECH CODE");
         if (speechCode != string.Empty)
         {
             iOSBridge.speak(Language.GetUnfixed(objectKey), speechCode);
-        }
-
-
-        if (!saveDataScript.globalData.sfx)
-        {
-            return;
         }
     }
 

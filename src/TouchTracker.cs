@@ -23,7 +23,9 @@ public class TouchTracker : MonoBehaviour
         {
             if (touch.phase == TouchPhase.Began)
             {
-                // With slots 0 and 2 taken, the new touch gets slot 1.
+                // A touch that ended with this fingerId gives its slot up. With slots 0 and 2 taken,
+                // the new touch gets slot 1.
+                touchFingers.Remove(touch.fingerId);
                 int f = 0;
                 while (touchFingers.ContainsValue(f))
                 {
@@ -53,6 +55,14 @@ public class TouchTracker : MonoBehaviour
     {
         yield return null;
         yield return null;
+        // A new touch with the same fingerId keeps its slot.
+        foreach (Touch touch in Input.touches)
+        {
+            if (touch.fingerId == fingerId && touch.phase != TouchPhase.Ended && touch.phase != TouchPhase.Canceled)
+            {
+                yield break;
+            }
+        }
         touchFingers.Remove(fingerId);
     }
 

@@ -37,7 +37,8 @@ public class UGUILocalizeM2H : MonoBehaviour
 	public void Localize()
 	{ 
         Text lbl = GetComponent<Text>(); 
-        Texture tex = GetComponent<Texture>(); 
+        RawImage img = GetComponent<RawImage>(); 
+        Texture tex = img != null ? img.texture : null; 
         
         string value = string.IsNullOrEmpty( key ) ? string.Empty : ( !string.IsNullOrEmpty( sheet ) ? Language.Get( key, sheet ) : Language.Get( key ) ); 
         

@@ -32,7 +32,7 @@ public class RoundRulesTests
 		Assert.Equal ("HINTS USED|2|NICE!", Success (100, 2, 10, 0, 1));
 		Assert.Equal (2, g.puzzlePieces);
 		Assert.Equal (0, g.tutorialCountdown);
-		Assert.Equal ("OBJECTS FOUND|4|OK", Success (175, 1, 0, 0, 1));
+		Assert.Equal ("HINTS USED|1|OK", Success (175, 1, 0, 0, 1));
 		Assert.Equal (3, g.puzzlePieces);
 		Assert.Equal ("MISTAKES MADE|15|OK", Success (10, 0, 0, 15, 0));
 		Assert.Equal (3, g.puzzlePieces);

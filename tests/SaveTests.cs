@@ -47,6 +47,8 @@ public class SaveTests
 		Assert.Contains ("TitleBackground1/Background: mesh", screen);
 		Assert.Contains ("UnityTextPlay: text \"PLAY EXPANSION\"", screen);
 		Assert.Equal (0.6f, Camera.main.backgroundColor.g, 1);
+		// The reloaded scene's duplicate goes; the store that holds the queued cloud writes stays.
+		Assert.True (CloudPlayerPrefs.instance);
 		Play.Click ("ButtonExpansion", 7);
 		screen = Play.Screen ();
 		Assert.Contains ("ButtonExpansion: sprite button-expansion-1", screen);
@@ -158,6 +160,9 @@ public class SaveTests
 		Assert.False (Play.Save.globalData.music);
 		// After the expansion switch reloads the scene, a change still reaches the live game.
 		Play.Click ("ButtonExpansion", 3);
+		// Valid global data with no game data for its expansion keeps the local game.
+		Write (Play.cloud, "global", "{\"dataVersion\":\"2.0\",\"currentExpansion\":1}");
+		Play.Run ("cloudchanged");
 		Write (Play.cloud, "global", "{\"dataVersion\":\"2.0\",\"currentExpansion\":1}", "game01", "{\"puzzlePieces\":3,\"totalTimePlayed\":9000}");
 		Play.Run ("cloudchanged");
 		Assert.Equal (3, Play.Save.gameData.puzzlePieces);

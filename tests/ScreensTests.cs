@@ -99,6 +99,12 @@ public class ScreensTests
 		Assert.Contains ("UnityTextPlay: text \"PLAY GAME\"", screen);
 		Assert.DoesNotContain ("sound:", screen);
 		Assert.Contains ("\"music\":true,\"sfx\":false", PlayerPrefs.GetString ("global"));
+		// With sound effects off, a found object is not spoken either.
+		Play.Click ("ButtonPlay", 8);
+		Play.Click (RoundTests.ObjectList ()[0], 0.5f);
+		screen = Play.Screen ();
+		Assert.Contains ("FoundObjectParticle(Clone): particles", screen);
+		Assert.DoesNotContain ("say:", screen);
 		Assert.Empty (Engine.errors);
 	}
 

@@ -196,6 +196,15 @@ namespace UnityEngine
 		public static void DrawTexture (Rect position, Texture image) { }
 	}
 
+	// The engine calls OnGUI once a frame, for the repaint event.
+	public enum EventType { Repaint }
+
+	public class Event
+	{
+		public static Event current = new Event ();
+		public EventType type = EventType.Repaint;
+	}
+
 	public class Collider : Component
 	{
 		public bool enabled = true;
@@ -281,5 +290,10 @@ namespace UnityEngine.UI
 	public class Text : Behaviour
 	{
 		public string text = "";
+	}
+
+	public class RawImage : Behaviour
+	{
+		public Texture texture;
 	}
 }
