@@ -55,7 +55,7 @@ public class AchievementButtonScript : MonoBehaviour {
 			stringProgress = string.Empty;
 		} else if (total > 1000) {
 			// Floored percent: 4999 of 5000 shows 99%, not 100%.
-			stringProgress = Mathf.FloorToInt( 100 * (float)progress / (float)total ).ToString() + "%";
+			stringProgress = Mathf.FloorToInt( 100 * (float)progress / total ).ToString() + "%";
 		} else {
 			// Shown as a fraction, e.g. 3/10.
 			stringProgress = progress.ToString () + "/" + total.ToString ();

@@ -255,7 +255,7 @@ public class CameraDragScript : MonoBehaviour
 		patchworkEdgeClampTR = new Vector3 (patchworkSizeInPixels.x/1280f, patchworkSizeInPixels.y/1280f, 0);
 		patchworkEdgeClampBL = new Vector3( -patchworkEdgeClampTR.x, -patchworkEdgeClampTR.y, 0);
 		
-		float aspectRatio = (float)GlobalSingleton.inst.screenWidth/(float)GlobalSingleton.inst.screenHeight;
+		float aspectRatio = (float)GlobalSingleton.inst.screenWidth/GlobalSingleton.inst.screenHeight;
 		float changeInHeight = 3.2f * patchworkSizeInPixels.y/4096f;
 		float changeInWidth = 3.2f / aspectRatio * patchworkSizeInPixels.x/4096f;
 								
@@ -425,9 +425,8 @@ public class CameraDragScript : MonoBehaviour
 			// tapped spot ends up centred.
 			scrollTo = scrollFrom + doubleClickScreenRay.GetPoint (distanceToPlane) - middleScreenRay.GetPoint (middleDistanceToPlane);
 		
-			Vector3 clampedScrollTo =  Vector3.Max (scrollTo, patchworkEdgeClampBL);
-			clampedScrollTo = Vector3.Min (clampedScrollTo, patchworkEdgeClampTR);  		
-			scrollTo = clampedScrollTo;
+			scrollTo = Vector3.Max (scrollTo, patchworkEdgeClampBL);
+			scrollTo = Vector3.Min (scrollTo, patchworkEdgeClampTR);  		
 		}
 		
 		zoomTimer = 0;

@@ -75,9 +75,7 @@ public class CloudPlayerPrefs : MonoBehaviour
     	
 	public static string GetString(string key)
 	{
-		string str = instance.PrefsGetString (key);
-		
-		return str;
+		return instance.PrefsGetString (key);
 	}
 	
 	string PrefsGetString(string key)

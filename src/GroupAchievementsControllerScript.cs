@@ -86,7 +86,7 @@ public class GroupAchievementsControllerScript : MonoBehaviour {
         foreach (TextMesh item in textAchievementTitle)
         {
             item.gameObject.SetActive(true);
-            item.text = Language.Get(("ACHT_" + languageKey));
+            item.text = Language.Get("ACHT_" + languageKey);
         }
 
         foreach (TextMesh item in textAchievementDescription)
@@ -96,9 +96,9 @@ public class GroupAchievementsControllerScript : MonoBehaviour {
             // Complete achievements show the ACHP_ text and incomplete ones the ACHD_ text, both
             // keyed by languageKey.
             if (complete)
-                item.text = Language.Get(("ACHP_" + languageKey));
+                item.text = Language.Get("ACHP_" + languageKey);
             else
-                item.text = Language.Get(("ACHD_" + languageKey));
+                item.text = Language.Get("ACHD_" + languageKey);
         }
 
         foreach (TextMesh item in textAchievementProgress)

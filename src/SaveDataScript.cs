@@ -118,8 +118,7 @@ public class SaveDataScript : MonoBehaviour {
 
 	public static int StringToInt(string intString) {
 		int result;
-		bool success = int.TryParse(intString, out result);
-		if (success) {
+		if (int.TryParse(intString, out result)) {
 			return result;
 		}
 		Debug.LogError("StringToInt failed");
@@ -181,10 +180,9 @@ public class SaveDataScript : MonoBehaviour {
 
 	public void UpdateProgressText() {
 		int totalPatchworks = flowControllerScript.CurrentPatchworkUnlockOrder().patchworkUnlockOrder.Length;
-		GameData gd = gameData;
-		int unlockedCount = gd.patchworksUnlocked.Count;
+		int unlockedCount = gameData.patchworksUnlocked.Count;
 		int patchworksLeft = totalPatchworks - unlockedCount;
-		if (gd.expansionPurchased == false) {
+		if (gameData.expansionPurchased == false) {
 			playerProgress.play = Language.Get("PLAY EXPANSION");
 			playerProgress.progress = Language.Get("TOUCH TO PLAY");
 		}else if (patchworksLeft == 0) {
@@ -192,9 +190,9 @@ public class SaveDataScript : MonoBehaviour {
 			playerProgress.progress = Language.Get("KEEP PLAYING");
 		}else {
 			playerProgress.play = Language.Get("PLAY GAME");
-			int totalPuzzle = -gd.puzzlePieces;
+			int totalPuzzle = -gameData.puzzlePieces;
 			foreach (FlowControllerScript.PatchworkUnlockInfo patchworkUnlockInfo in flowControllerScript.CurrentPatchworkUnlockOrder().patchworkUnlockOrder) {
-				if (patchworkUnlockInfo.puzzlePieces != 0 && !gd.patchworksUnlocked.Contains(patchworkUnlockInfo.patchworkName)) {
+				if (patchworkUnlockInfo.puzzlePieces != 0 && !gameData.patchworksUnlocked.Contains(patchworkUnlockInfo.patchworkName)) {
 					totalPuzzle += patchworkUnlockInfo.puzzlePieces;
 				}
 			}
@@ -208,7 +206,7 @@ public class SaveDataScript : MonoBehaviour {
 			}
 			if (totalPuzzle <= 0) {
 				playerProgress.progress = Language.Get("SOLVE JIGSAW");
-			}else if (nextPatchWorkUnlockInfo != null && gd.puzzlePieces >= nextPatchWorkUnlockInfo.puzzlePieces) {
+			}else if (nextPatchWorkUnlockInfo != null && gameData.puzzlePieces >= nextPatchWorkUnlockInfo.puzzlePieces) {
 				playerProgress.progress = Language.Get("SOLVE JIGSAW");
 			}else if (totalPuzzle == 1) {
 				playerProgress.progress = Language.Get("1 MORE PUZZLE PIECE");

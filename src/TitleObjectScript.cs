@@ -34,7 +34,7 @@ public class TitleObjectScript : MonoBehaviour
             meshRenderer.material.mainTexture.filterMode = FilterMode.Trilinear; 
 
             // The bytes are already decoded into the texture, so the source asset can be unloaded.
-            Resources.UnloadAsset((Object)textAsset);
+            Resources.UnloadAsset(textAsset);
         }
     }
 
