@@ -211,12 +211,12 @@ public class GroupPuzzleGameControllerScript : MonoBehaviour
 		yield return new WaitForSeconds (1);
 		// Textures named "puzzle" are destroyed here: the jigsaw's Texture2D or the final's RenderTexture.
 		Texture[] textureList = FindObjectsOfType (typeof(Texture)) as Texture[];
-		foreach(Texture text2D in textureList)
+		foreach(Texture texture in textureList)
 		{
-			if (text2D.name == "puzzle")
+			if (texture.name == "puzzle")
 			{
                 Debug.Log("Destroying Texture2D for Jigsaw");
-				Destroy (text2D, 1);
+				Destroy (texture, 1);
 			}
 		}
 

@@ -93,15 +93,15 @@ public class HintScript : MonoBehaviour
 		float distance = Vector2.Distance(temppos, hintBoundingBoxBL);
 		// Half the box diagonal times 0.4, kept to the 0.1 to 0.2 range, sets the final scale.
 		float scale = Mathf.Clamp(distance * 0.4f, 0.1f, 0.2f);
-		float statscale = 0.7f;
-		hintStartScale = new Vector3(statscale,statscale,statscale);
+		float startScale = 0.7f;
+		hintStartScale = new Vector3(startScale,startScale,startScale);
 		hintEndScale = new Vector3(scale,scale,scale);
 		for (int i = 0; i < 5; i++)
 		{
 			hintPosition[i] = temppos;
 			// The scatter shrinks from 0.7 * 1.8 = 1.26 at the first point to zero at the last, so
 			// point 4 is always the box centre.
-			float pos = statscale - (statscale*i/4.0f);
+			float pos = startScale - (startScale*i/4.0f);
 			pos *= 1.8f;
 			hintPosition[i].x += Random.Range(-pos,pos);
 			hintPosition[i].y += Random.Range(-pos,pos);

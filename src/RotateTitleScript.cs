@@ -28,18 +28,18 @@ public class RotateTitleScript : MonoBehaviour {
 		if (rotate) {
 			Vector3 currentMousePos = Vector3.zero;
 			bool isTouching = false;
-			bool touchProcessed = false;
+			bool touchBegan = false;
 			foreach (Touch touch in Input.touches) {
 				if (touchTracker.GetFingerId(touch.fingerId) == 0) {
 					currentMousePos = touch.position;
 					isTouching = true;
-					touchProcessed = touch.phase == TouchPhase.Began;
+					touchBegan = touch.phase == TouchPhase.Began;
 					break;
 				}
 			}
 
 			if (buttonCaptureCount == 0 && isTouching) {
-					if (touchProcessed) {
+					if (touchBegan) {
 						initialRotation = transform.localRotation;
 						initialPosition = GetComponent<Camera>().ScreenToViewportPoint(currentMousePos);
 						initialPosition.x -= 0.5f;

@@ -197,16 +197,16 @@ public class SaveDataScript : MonoBehaviour {
 				}
 			}
 
-			FlowControllerScript.PatchworkUnlockInfo nextPatchWorkUnlockInfo = null;
+			FlowControllerScript.PatchworkUnlockInfo nextPatchworkUnlockInfo = null;
 			foreach (FlowControllerScript.PatchworkUnlockInfo patchworkUnlockInfo in flowControllerScript.CurrentPatchworkUnlockOrder().patchworkUnlockOrder) {
 				if (!gameData.patchworksUnlocked.Contains(patchworkUnlockInfo.patchworkName)) {
-					nextPatchWorkUnlockInfo = patchworkUnlockInfo;
+					nextPatchworkUnlockInfo = patchworkUnlockInfo;
 					break;
 				}
 			}
 			if (totalPuzzle <= 0) {
 				playerProgress.progress = Language.Get("SOLVE JIGSAW");
-			}else if (nextPatchWorkUnlockInfo != null && gameData.puzzlePieces >= nextPatchWorkUnlockInfo.puzzlePieces) {
+			}else if (nextPatchworkUnlockInfo != null && gameData.puzzlePieces >= nextPatchworkUnlockInfo.puzzlePieces) {
 				playerProgress.progress = Language.Get("SOLVE JIGSAW");
 			}else if (totalPuzzle == 1) {
 				playerProgress.progress = Language.Get("1 MORE PUZZLE PIECE");
@@ -493,10 +493,10 @@ public class SaveDataScript : MonoBehaviour {
 		LoadGameData();
 
 		string cloudGameDataString = CloudPlayerPrefs.GetCloudString(GetPlayerPrefsKeyForCurrentGame());
-		GameData cloudGamedata = DeserializeGameData(cloudGameDataString);
-		if (cloudGamedata != null && cloudGamedata.totalTimePlayed > gameData.totalTimePlayed) {
+		GameData cloudGameData = DeserializeGameData(cloudGameDataString);
+		if (cloudGameData != null && cloudGameData.totalTimePlayed > gameData.totalTimePlayed) {
 			Debug.Log("MergeCloud::CLOUD data has been played for longer - taking from cloud");
-			gameData = cloudGamedata;
+			gameData = cloudGameData;
 			UpdateNextPuzzleInfo();
 			SaveGameData();
 		}else {

@@ -26,13 +26,13 @@ public class TouchTracker : MonoBehaviour
                 // A touch that ended with this fingerId gives its slot up. With slots 0 and 2 taken,
                 // the new touch gets slot 1.
                 touchFingers.Remove(touch.fingerId);
-                int f = 0;
-                while (touchFingers.ContainsValue(f))
+                int slot = 0;
+                while (touchFingers.ContainsValue(slot))
                 {
-                    f++;
+                    slot++;
                 }
 
-                touchFingers[touch.fingerId] = f;
+                touchFingers[touch.fingerId] = slot;
             }
             else if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
             {
@@ -84,13 +84,13 @@ public class TouchTracker : MonoBehaviour
     /// <summary>
     /// Get the stable finger slot assigned to a touch
     /// </summary>
-    /// <param name="i">The fingerId of the touch.</param>
+    /// <param name="fingerId">The fingerId of the touch.</param>
     /// <returns>The assigned finger slot, or -1 if the touch is not tracked.</returns>
-    public int GetFingerId(int i)
+    public int GetFingerId(int fingerId)
     {
-        if (touchFingers.ContainsKey(i))
+        if (touchFingers.ContainsKey(fingerId))
         {
-            return touchFingers[i];
+            return touchFingers[fingerId];
         }
         return -1;
     }
