@@ -1,11 +1,11 @@
 using UnityEngine;
 using System.Collections;
 
+/// <summary>
+/// Button that scales on press, plays sounds, tints its sprite and notifies listeners.
+/// </summary>
 public class ButtonScript : MonoBehaviour
 {
-	/// <summary>
-	/// Button that scales on press, plays sounds, tints its sprite and notifies listeners.
-	/// </summary>
 	public delegate void ButtonHandlerDelegate (ButtonScript source);
 
 	public event ButtonHandlerDelegate ButtonPressedEvent;

@@ -5,7 +5,7 @@ public class LocalizeUnityText : MonoBehaviour
 	private TextMesh textMesh;
 	public FontManager fontManager;
 	public string localizationKey;
-	[TextAreaAttribute (3, 10)]
+	[TextArea (3, 10)]
 	public string staticText;
 	public float size = 1;
 

@@ -30,7 +30,7 @@ public class PatchworkMeshX4Script : MonoBehaviour {
 		float height = 1.6f;
        	// id must be set before Awake runs. Integer division gives the column and modulo gives the
        	// row; each tile is 1.6 units and the grid spans -3.2 to 3.2. For example, id 6 gives left
-       	// 0 and bottom -0.
+       	// -1.6 and bottom 0.
        	float left = id / 4 * width - width * 2;
        	float bottom = id % 4 * height - height * 2;
 		
